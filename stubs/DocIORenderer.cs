@@ -50,10 +50,11 @@ namespace Syncfusion.DocIORenderer
                             }
                             typefaces[fontName] = typeface;
                         }
+                        string text = run.InnerText;
                         using (SKFont font = new SKFont(typeface, FontSize))
                         {
-                            canvas.DrawText(run.InnerText, x, y, SKTextAlign.Left, font, paint);
-                            x += font.MeasureText(run.InnerText);
+                            canvas.DrawText(text, x, y, SKTextAlign.Left, font, paint);
+                            x += font.MeasureText(text);
                         }
                     }
                     y += LineHeight;
