@@ -29,7 +29,14 @@ namespace DockerDocumentGeneration
             {
                 Console.WriteLine("Adding font: " + file);
                 PrivateFontCollection fontCollection = new PrivateFontCollection();
-                fontCollection.AddFontFile(file);
+                try
+                {
+                    fontCollection.AddFontFile(file);
+                }
+                catch (FileNotFoundException)
+                {
+                    // The font library reports a file that it cannot open as a font this way.
+                }
                 // A file that yields no family, such as a non-font file in the folder, is logged
                 // and skipped instead of being added.
                 if (fontCollection.Families.Length > 0)
@@ -49,6 +56,7 @@ namespace DockerDocumentGeneration
                 {
                     Console.WriteLine("No font families for: " + file);
                 }
+                fontCollection.Dispose();
             }
             // Display fonts names and file names in reference dictionary
             foreach (KeyValuePair<string, string> fontReference in fontDictionary)
@@ -79,7 +87,8 @@ namespace DockerDocumentGeneration
                 IDictionary<string, string> fonts = GetFontDictionary();
 
                 // Load the Word document into Word document object model
-                WordDocument document = new WordDocument(new FileStream(sourceFileName, FileMode.Open, FileAccess.Read), FormatType.Docx);
+                FileStream sourceFileStream = new FileStream(sourceFileName, FileMode.Open, FileAccess.Read);
+                WordDocument document = new WordDocument(sourceFileStream, FormatType.Docx);
 
                 // Set a callback to provide an alternative font if a font is not available
                 document.FontSettings.SubstituteFont += (object sender, SubstituteFontEventArgs eventArgs) =>
@@ -101,6 +110,7 @@ namespace DockerDocumentGeneration
                 FileStream docxFileStream = new FileStream(sourceWordFilePath, FileMode.Create, FileAccess.ReadWrite);
                 document.Save(docxFileStream, FormatType.Docx);
                 docxFileStream.Flush();
+                docxFileStream.Close();
 
                 // Convert Word document into PDF document
                 DocIORenderer render = new DocIORenderer();
@@ -112,6 +122,7 @@ namespace DockerDocumentGeneration
 
                 //Dispose Word document
                 document.Dispose();
+                sourceFileStream.Close();
 
                 //Save and close the PDF document.
                 Console.WriteLine("Writing Output Stream " + outputPDFFilePath);

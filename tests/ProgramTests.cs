@@ -44,10 +44,11 @@ namespace DockerDocumentGeneration.Tests
         [Fact]
         public void GetFontDictionaryKeepsTheFirstFileOfAFamilyAndSkipsNonFontFiles()
         {
-            string[] placed = { "/usr/share/fonts/TestSans.ttf", "/usr/share/fonts/TestSans-Bold.ttf", "/usr/share/fonts/TestNotes.txt" };
+            string[] placed = { "/usr/share/fonts/TestSans.ttf", "/usr/share/fonts/TestSans-Bold.ttf", "/usr/share/fonts/TestNotes.txt", "/usr/share/fonts/TestGone.ttf" };
             File.Copy("/usr/share/fonts/truetype/dejavu/DejaVuSans.ttf", placed[0], true);
             File.Copy("/usr/share/fonts/truetype/dejavu/DejaVuSans-Bold.ttf", placed[1], true);
             File.WriteAllText(placed[2], "not a font");
+            File.CreateSymbolicLink(placed[3], "/nonexistent/TestGone.ttf");
             try
             {
                 StringWriter output = new StringWriter();
@@ -57,6 +58,7 @@ namespace DockerDocumentGeneration.Tests
                 Assert.Equal(Directory.GetFiles("/usr/share/fonts").First(file => file.EndsWith(".ttf")), fonts["DejaVu Sans"]);
                 Assert.DoesNotContain(placed[2], fonts.Values);
                 Assert.Contains("No font families for: " + placed[2], output.ToString());
+                Assert.Contains("No font families for: " + placed[3], output.ToString());
                 Assert.Single(output.ToString().Split('\n'), line => line.TrimEnd() == "Available font: DejaVu Sans");
             }
             finally
