@@ -44,7 +44,7 @@ namespace DockerDocumentGeneration.Tests
         [Fact]
         public void GetFontDictionaryKeepsTheFirstFileOfAFamilyAndSkipsNonFontFiles()
         {
-            string[] placed = { "/usr/share/fonts/TestSans.ttf", "/usr/share/fonts/TestSans-Bold.ttf", "/usr/share/fonts/TestNotes.txt", "/usr/share/fonts/TestGone.ttf" };
+            string[] placed = { "/usr/share/fonts/TestSans.ttf", "/usr/share/fonts/TestSans-Bold.ttf", "/usr/share/fonts/TestNotes.txt", "/usr/share/fonts/TestGone" };
             File.Copy("/usr/share/fonts/truetype/dejavu/DejaVuSans.ttf", placed[0], true);
             File.Copy("/usr/share/fonts/truetype/dejavu/DejaVuSans-Bold.ttf", placed[1], true);
             File.WriteAllText(placed[2], "not a font");
