@@ -76,13 +76,13 @@ namespace DockerDocumentGeneration
                 string outputFileName = Path.Combine(documentDirectory, @"Word_Document_output.docx");
 
                 // Path for output Word file
-                string sourceWordFilePath = Path.Combine("/appOut", Path.GetFileName(outputFileName));
+                string outputWordFilePath = Path.Combine("/appOut", Path.GetFileName(outputFileName));
 
                 // Path for output PDF file
-                string fileNameWithoutExtension = Path.GetFileName(Path.ChangeExtension(sourceFileName, ".pdf"));
+                string pdfFileName = Path.GetFileName(Path.ChangeExtension(sourceFileName, ".pdf"));
                 // The PDF takes the source file's base name, so "Word_Document.docx" becomes
                 // "/appOut/Word_Document.pdf", separate from the .docx copy.
-                string outputPDFFilePath = Path.Combine("/appOut", fileNameWithoutExtension);
+                string outputPDFFilePath = Path.Combine("/appOut", pdfFileName);
 
                 IDictionary<string, string> fonts = GetFontDictionary();
 
@@ -107,18 +107,18 @@ namespace DockerDocumentGeneration
                 };
 
                 // Save docx file 
-                FileStream docxFileStream = new FileStream(sourceWordFilePath, FileMode.Create, FileAccess.ReadWrite);
+                FileStream docxFileStream = new FileStream(outputWordFilePath, FileMode.Create, FileAccess.ReadWrite);
                 document.Save(docxFileStream, FormatType.Docx);
                 docxFileStream.Flush();
                 docxFileStream.Close();
 
                 // Convert Word document into PDF document
-                DocIORenderer render = new DocIORenderer();
+                DocIORenderer renderer = new DocIORenderer();
                 // Conversion happens after the .docx copy is saved and before the document is
                 // disposed, because the renderer reads the live document object and the
                 // substitution handler fires during layout.
-                PdfDocument pdfDocument = render.ConvertToPDF(document);
-                render.Dispose();
+                PdfDocument pdfDocument = renderer.ConvertToPDF(document);
+                renderer.Dispose();
 
                 //Dispose Word document
                 document.Dispose();
