@@ -73,10 +73,9 @@ namespace DockerDocumentGeneration
             {
                 string documentDirectory = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
                 string sourceFileName = Path.Combine(documentDirectory, "Word_Document.docx");
-                string outputFileName = Path.Combine(documentDirectory, @"Word_Document_output.docx");
 
                 // Path for output Word file
-                string outputWordFilePath = Path.Combine("/appOut", Path.GetFileName(outputFileName));
+                string outputWordFilePath = Path.Combine("/appOut", "Word_Document_output.docx");
 
                 // Path for output PDF file
                 string pdfFileName = Path.GetFileName(Path.ChangeExtension(sourceFileName, ".pdf"));
